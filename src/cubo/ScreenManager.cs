@@ -424,7 +424,7 @@ namespace cubo
 
             GameObject go = FindFirstEnabledSelectable(anim.gameObject);
 
-            SetSelected(go);
+            SelectFirstChild(go);
         }
 
         //open panel with delay before
@@ -457,7 +457,7 @@ namespace cubo
             m_Open.SetBool(m_OpenParameterId, true);
             GameObject go = FindFirstEnabledSelectable(anim.gameObject);
 
-            SetSelected(go);
+            SelectFirstChild(go);
         }
 
         #endregion
@@ -488,7 +488,7 @@ namespace cubo
 
             m_Open.SetBool(m_OpenParameterId, false);
             // Hand focus back to what was selected when this panel opened.
-            SetSelected(m_PreviouslySelected);
+            SelectFirstChild(m_PreviouslySelected);
             // The coroutine gets its own reference because m_Open is cleared on the next line. The
             // panel is deactivated at the end of the frame, not immediately.
             StartCoroutine(DisablePanelDeleyed(m_Open));

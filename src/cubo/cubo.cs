@@ -28,12 +28,6 @@ namespace cubo
         yellow
     }
 
-    public enum controltype
-    {
-        Remote,
-        Keys
-    }
-
     public enum direction
     {
         north,
