@@ -101,7 +101,7 @@ namespace Host
                 Vector3 n = normals[i];
                 GameObject face = Obj(ColorNames[i], cube.transform).At(n.x * 0.5f, n.y * 0.5f, n.z * 0.5f);
                 face.Add<checkcubeSides>();
-                face.Box(Vector3.zero, new Vector3(n.x != 0 ? 0.3f : 0.8f, n.y != 0 ? 0.3f : 0.8f, n.z != 0 ? 0.3f : 0.8f), true);
+                face.Box(Vector3.zero, new Vector3(n.x != 0 ? 0.3f : 0.6f, n.y != 0 ? 0.3f : 0.6f, n.z != 0 ? 0.3f : 0.6f), true);
                 Obj("light", face.transform, active: false).Sprite();
                 faces.Add(face);
             }

@@ -51,7 +51,7 @@ public class colortile : MonoBehaviour
 
 
         // Multicolor tiles never unlock anything and only stop the cube.
-        if (ColorActivated && transform.parent.GetComponent<Tile>().RequestColor != "Multicolor")
+        if (ColorActivated && transform.parent.GetComponent<Tile>().RequestColor != "multicolor")
         {
 
             if (!colorpicked)

@@ -291,6 +291,7 @@ namespace UnityEngine
             GameObject src = original as GameObject ?? ((Component)original).gameObject;
             var map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
             GameObject copy = CloneTree(src, null, map);
+            copy.name = src.name + "(Clone)";
             foreach (var pair in map.ToList())
                 if (pair.Key is Component c) CopyFields(c, pair.Value, map);
             copy.transform.localPosition = src.transform.position;
