@@ -230,13 +230,11 @@ public class UIButton : MonoBehaviour
         {
             if (LevelCreator.instance.interactingMode != interactingType.editing)
             {
+                LevelCreator.instance.SetInteractionMode(interactingType.editing);
                 LevelCreator.instance.SelectedTile = null;
                 LevelCreator.instance.SelectedTileUI = 0;
                 GameObject.FindObjectOfType<TilesBarControl>().SelectUITile(0, "basic");
                 GameObject.FindObjectOfType<TilesBarControl>().FocusSelected();
-                // In editing mode the selection is cleared before the mode switch, the reverse of
-                // the adding branch.
-                LevelCreator.instance.SetInteractionMode(interactingType.editing);
             }
         }
         else if (mode == "waitingfortarget")

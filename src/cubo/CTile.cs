@@ -44,7 +44,7 @@ namespace cubo
             gameObject.GetComponent<SpriteRenderer>().enabled = true;
             Atributtes[0] = Mathf.CeilToInt(transform.position.x) + "," + Mathf.CeilToInt(transform.position.z);
             Atributtes[1] = "";
-            Atributtes[1] = "";
+            Atributtes[4] = "";
             Atributtes[2] = "O";
             Atributtes[3] = "0";
             // Children are gathered first and then destroyed, so the transform isn't modified

@@ -674,10 +674,10 @@ namespace cubo
             int levelIndex = GameManager.instance.StandardLevels.Count;
             if(GameManager.instance.OpenLevel != null)
             {
-                // OpenLevel is 1-based, so open level n sits at index n-1, and inserting at n+1
-                // puts the new entry two slots after it. With level 3 open, the new level goes to
-                // index 4 and becomes level 5. With no open level it is appended.
-                levelIndex = GameManager.instance.OpenLevel.Value + 1;
+                // OpenLevel is 1-based, so open level n sits at index n-1, and inserting at n
+                // puts the new entry right after it. With level 3 open, the new level goes to
+                // index 3 and becomes level 4. With no open level it is appended.
+                levelIndex = GameManager.instance.OpenLevel.Value;
             }
             GameManager.instance.StandardLevels.Insert(levelIndex, te_level);
             data.Levels = new List<Level>(GameManager.instance.StandardLevels);            
