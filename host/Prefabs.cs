@@ -170,7 +170,14 @@ namespace Host
             GameObject inactive = Obj("inactive", t.transform);
             SpriteRenderer[] colorObjects = { active.Sprite() };
             inactive.Sprite();
-            LineRenderer Line() => Obj("line", t.transform).Add<LineRenderer>();
+            LineRenderer Line()
+            {
+                LineRenderer line = Obj("line", t.transform).Add<LineRenderer>();
+                GameObject marker = Obj("marker", line.transform);
+                marker.Sprite();
+                marker.Add<targetHandler>(h => h.line = line);
+                return line;
+            }
             Light LightChild() => Obj("light", t.transform).Add<Light>();
             void States(GameObject on) { on.SetActive(false); }
 
@@ -242,11 +249,16 @@ namespace Host
                     t.Add<barrier>();
                     break;
                 case "startplayer":
-                    active.Add<Animator>();
+                    active.Add<Animator>(a => a.events.Add(new AnimatorEvent { parameter = "over", method = "ActiveAutoRotation", receiverTag = "Player" }));
                     States(inactive);
                     GameObject twin = Obj("double", t.transform).At(0, 0, -0.5f);
                     foreach (string c in ColorNames) Obj(c, twin.transform, active: false).Sprite();
-                    twin.Add<Animator>(a => a.events.Add(new AnimatorEvent { parameter = "playing", value = true, method = "SwitchCube" }));
+                    twin.Add<Animator>(a => a.events.AddRange(new[]
+                    {
+                        new AnimatorEvent { parameter = "", method = "iniTialize" },
+                        new AnimatorEvent { parameter = "playing", method = "SwitchCube" },
+                        new AnimatorEvent { parameter = "playing", method = "ApplyRootMotion" }
+                    }));
                     twin.Add<PlayerDoube>();
                     t.Add<startplayer>(s => { s.ActiveState = active; s.InactiveState = inactive; s._playerDouble = twin; s.target = Obj("target", t.transform).At(0, 0, -3f); });
                     break;

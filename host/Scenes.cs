@@ -39,7 +39,13 @@ namespace Host
             Label(Obj("Canvas", ui: true).transform, "LoadingText").gameObject.Add<loading_animator>();
         }
 
-        static UIButton Ui(this Button b) => b.gameObject.Add<UIButton>();
+        /// <summary>The button's UIButton, with the click sound as its first call.</summary>
+        static UIButton Ui(this Button b)
+        {
+            UIButton ui = b.gameObject.Add<UIButton>();
+            b.onClick.AddCall(ui, "playAudio", 9);
+            return ui;
+        }
 
         /// <summary>The options panel: Music and EFX sliders, the Graphics toggle, and Back, which saves.</summary>
         static Animator Options(Transform canvas)
@@ -101,6 +107,9 @@ namespace Host
             Button build = Button(main.transform, "Build");
             build.onClick.AddCall(build.Ui(), "LoadLevelbyName", "buildmode");
             build.gameObject.SetActive(false);
+
+            main.events.Add(new AnimatorEvent { parameter = "Open", method = "Init" });
+            main.gameObject.Add<initializemenu>(i => i.toinitialize = new[] { play, opt, exit }.Select(b => b.gameObject.Add<Animator>(a => a.enabled = false)).ToArray());
 
             Obj("ScreenManager").Add<ScreenManager>(s =>
             {

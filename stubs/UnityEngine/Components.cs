@@ -169,12 +169,14 @@ namespace UnityEngine
     }
 
     /// <summary>Stands in for a clip event: when parameter turns to value (or fires, for a trigger), method
-    /// is sent to the Animator's object. An empty parameter means the first frame the Animator plays.</summary>
+    /// is sent to the Animator's object, or to the object tagged receiverTag. An empty parameter means
+    /// the first frame the Animator plays.</summary>
     public class AnimatorEvent
     {
         public string parameter;
         public bool value = true;
         public string method;
+        public string receiverTag;
     }
 
     public class Animator : Behaviour
@@ -211,7 +213,7 @@ namespace UnityEngine
         {
             if (!enabled || !go.live || !go.activeInHierarchy) return;
             foreach (AnimatorEvent e in events.Where(e => e.parameter == parameter && e.value == value).ToList())
-                go.SendMessage(e.method);
+                (e.receiverTag == null ? go : GameObject.FindWithTag(e.receiverTag))?.SendMessage(e.method);
         }
     }
 }
