@@ -18,11 +18,9 @@ namespace UnityEngine
     {
         public Shader shader;
         public Color color = Color.white;
-        readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
         public Material(Shader shader) { this.shader = shader; }
         public Material(Material source) { shader = source?.shader; color = source?.color ?? Color.white; }
-        public void SetColor(string property, Color value) { colors[property] = value; if (property == "_Color") color = value; }
-        public Color GetColor(string property) => colors.TryGetValue(property, out Color c) ? c : color;
+        public void SetColor(string property, Color value) { if (property == "_Color") color = value; }
     }
 
     public class Renderer : Component
@@ -207,7 +205,6 @@ namespace UnityEngine
         public bool GetBool(string name) => Params.TryGetValue(name, out bool v) && v;
         public bool GetBool(int id) => GetBool(names[id]);
         public void SetTrigger(string name) { Params[name] = true; Fire(name, true); }
-        public bool GetTrigger(string name) => GetBool(name);
 
         internal void Fire(string parameter, bool value)
         {

@@ -170,7 +170,6 @@ namespace UnityEngine
                     Engine.CallMethod(mb, value ? "OnEnable" : "OnDisable", null, false);
             }
         }
-        public bool isActiveAndEnabled => m_Enabled && go.activeInHierarchy;
     }
 
     public class Coroutine

@@ -18,13 +18,12 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None, Backspace, Return, Escape, Space, Menu,
+        None, Backspace, Return, Escape, Menu,
         Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
         A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        Keypad0, Keypad1, Keypad2, Keypad3, Keypad4, Keypad5, Keypad6, Keypad7, Keypad8, Keypad9, KeypadEnter,
+        Keypad0, Keypad1, Keypad2, KeypadEnter,
         UpArrow, DownArrow, RightArrow, LeftArrow,
-        F1, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12,
-        RightShift, LeftShift, RightControl, LeftControl,
+        F2, F3, F4, RightControl,
         Mouse0, Mouse1, Mouse2, Joystick1Button0
     }
 
@@ -56,8 +55,6 @@ namespace UnityEngine
         public static bool GetKeyUp(KeyCode key) => up.Contains(key);
         public static bool GetKey(KeyCode key) => held.Contains(key);
         public static bool GetKeyDown(string name) => down.Contains(KeyByName(name));
-        public static bool GetKeyUp(string name) => up.Contains(KeyByName(name));
-        public static bool GetKey(string name) => held.Contains(KeyByName(name));
         public static bool anyKeyDown => down.Count > 0;
         public static bool GetMouseButtonDown(int button) => down.Contains(KeyCode.Mouse0 + button);
         public static bool GetMouseButtonUp(int button) => up.Contains(KeyCode.Mouse0 + button);
@@ -124,7 +121,6 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public string name { get; internal set; }
-        public int buildIndex { get; internal set; }
     }
 
     public static class SceneManager
