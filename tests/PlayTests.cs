@@ -61,10 +61,14 @@ namespace Tests
         [Fact]
         public void AMismatchedFaceOnlyStops()
         {
-            var s = Session.WithLevels(Start + ";3,2:color:O:1");
+            var s = Session.WithLevels(Start + ";3,2:color:O:1;3,3:color:O:0");
             s.PlayLevel(1);
             Assert.EndsWith("colours=5/6 cell=3,2 on=blue", s.Roll("Right"));
             Assert.False(Cube.ismoving);
+            // a multicolour colour tile takes any face and only stops the cube
+            Assert.Contains("colours=5/6 cell=3,3", s.Roll("Up"));
+            Assert.False(Cube.ismoving);
+            Assert.False(s.LoggedErrors);
         }
 
         [Fact]
