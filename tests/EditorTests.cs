@@ -114,6 +114,17 @@ namespace Tests
             Assert.Equal(interactingType.editing, Editor.interactingMode);
         }
 
+        [Fact]
+        public void ClickingACellSelectsItOrSetsTheWaitingTileTarget()
+        {
+            var s = OpenEditor();
+            Assert.EndsWith("cell=- mode=adding", s.Run("key S", "key Return", "key Return", "click LevelCreator/QuickMenu/Done"));
+            Assert.EndsWith("cell=[6,3||O|0|] mode=adding", s.Run("click LevelCreator/grid/6,3"));
+            Assert.EndsWith("cell=[6,3|bot|O|0|] mode=adding", s.Run("key A"));
+            Assert.EndsWith("cell=[6,3|bot|O|0|2,5] mode=waitingforTarget", s.Run("key Keypad2", "click LevelCreator/grid/2,5"));
+            Assert.False(s.LoggedErrors);
+        }
+
         static string[] ActiveQuickButtons() => Editor.QuickMenu.Buttons.Where(b => b.activeSelf).Select(b => b.name).ToArray();
 
         [Fact]

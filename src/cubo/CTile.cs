@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.EventSystems;
 
 namespace cubo
 {
@@ -26,6 +27,17 @@ namespace cubo
         void Start()
         {
             OriginalColor = gameObject.GetComponent<SpriteRenderer>().material.color;
+        }
+
+        /// <summary>
+        /// A press on the cell, not over the UI, selects it in the editor.
+        /// </summary>
+        void OnMouseDown()
+        {
+            if (!EventSystem.current.IsPointerOverGameObject())
+            {
+                LevelCreator.instance.SelectTile(LevelCreator.instance.Tiles.IndexOf(this));
+            }
         }
 
         public bool Empty = true;
