@@ -54,12 +54,10 @@ public class CameraHandler : MonoBehaviour, IPointerClickHandler
 
                 case 1:
                     // Panning
-                    wasZoomingLastFrame = false;
-
-                    // If the touch began, capture its position and its finger ID.
-                    // Otherwise, if the finger ID of the touch doesn't match, skip it.
+                    // A finger left from a pinch is captured like a new touch, so the pan goes on
+                    // from where it is now and not from before the pinch.
                     Touch touch = Input.GetTouch(0);
-                    if (touch.phase == TouchPhase.Began)
+                    if (touch.phase == TouchPhase.Began || wasZoomingLastFrame)
                     {
                         // Remembers whether the pan began over UI. Moves from such a touch never
                         // pan until Ended clears the flag.
@@ -73,6 +71,7 @@ public class CameraHandler : MonoBehaviour, IPointerClickHandler
                         }
                         lastPanPosition = touch.position;
                         panFingerId = touch.fingerId;
+                        wasZoomingLastFrame = false;
 
                     }
                     else if (touch.fingerId == panFingerId && touch.phase == TouchPhase.Moved)

@@ -18,10 +18,10 @@ public class RotateObject : MonoBehaviour {
 		if(!isOn) return;	
 
 		// With delay on, the speed builds up by about speed times deltaTime each frame and is
-		// capped at plus or minus speed.
+		// capped at plus or minus the size of speed.
 		if(delay){
 		_lerp += Mathf.LerpUnclamped(0f,speed,Time.deltaTime);
-		_lerp = Mathf.Clamp(_lerp,-speed,speed);	
+		_lerp = Mathf.Clamp(_lerp,-Mathf.Abs(speed),Mathf.Abs(speed));	
 		}
 	else {
 		_lerp = speed;

@@ -23,11 +23,9 @@ public class barrier : MonoBehaviour
         }
         else
         {
-            // The Tile is dereferenced here before the null check below, so a barrier whose parent
-            // has no Tile throws at this line.
-            transform.parent.GetComponent<Tile>().disableTileGraphic();
             if (transform.parent.GetComponent<Tile>())
             {
+                transform.parent.GetComponent<Tile>().disableTileGraphic();
                 transform.parent.GetComponent<Tile>().blocker = true;
             }
         }

@@ -70,9 +70,11 @@ public class bridge : MonoBehaviour
         transform.parent.GetComponent<Tile>().destructive = false;
         ActiveState.SetActive(true);
         yield return new WaitForSeconds(0.2f);
-        // lightEffect is used here without the null check ApplyColor uses, so a bridge without a
-        // light throws here.
-        lightEffect.gameObject.SetActive(false);
+        // A bridge without a light skips it, as ApplyColor does.
+        if (lightEffect != null)
+        {
+            lightEffect.gameObject.SetActive(false);
+        }
         yield return new WaitForSeconds(0.8f);
 
         InactiveState.SetActive(false);

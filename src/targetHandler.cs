@@ -51,9 +51,10 @@ public class targetHandler : MonoBehaviour {
 		// move is skipped.
 		CTile fromtile = transform.parent.transform.parent.transform.parent.GetComponent<CTile>();
 		if(fromtile != null){
-			// Finds the tile object by the name "x,y" made from the source coordinates and moves
-			// right only when that tile is empty.
-			if(GameObject.Find((fromtile.coordinates.x.ToString()+","+fromtile.coordinates.y.ToString()).ToString()).GetComponent<CTile>().Empty){
+			// Finds the right neighbour by the name "x,y" made from the source coordinates and
+			// moves right only when that tile exists and is empty.
+			GameObject totile = GameObject.Find(((fromtile.coordinates.x+1).ToString()+","+fromtile.coordinates.y.ToString()).ToString());
+			if(totile != null && totile.GetComponent<CTile>().Empty){
 				transform.Translate(Vector3.right);
 			}
 		}

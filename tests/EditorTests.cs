@@ -110,8 +110,34 @@ namespace Tests
             Assert.Equal(new[] { "Done", "Refresh", "Multicolor", "Red", "Rotate", "Target" }, ActiveQuickButtons());
             Assert.False(s.LoggedErrors);
 
-            s.Run("key Return", "click LevelCreator/QuickMenu/Edit");
+            s.Run("key Return", "click LevelCreator/QuickMenu/Edit", "wait 0.2");
             Assert.Equal(interactingType.editing, Editor.interactingMode);
+            Assert.False(s.LoggedErrors);
+        }
+
+        [Fact]
+        public void ArrowsInAddingModeStopAtTheGridsEdges()
+        {
+            var s = OpenEditor();
+            s.Run("key S", "key Return");
+            Assert.EndsWith("cell=[0,8||O|0|] mode=adding", s.Run("click LevelCreator/grid/0,8", "key LeftArrow"));
+            Assert.EndsWith("cell=[4,0||O|0|] mode=adding", s.Run("click LevelCreator/grid/5,0", "key LeftArrow"));
+            Assert.EndsWith("cell=[14,3||O|0|] mode=adding", s.Run("click LevelCreator/grid/14,3", "key RightArrow"));
+            Assert.EndsWith("cell=[14,14||O|0|] mode=adding", s.Run("click LevelCreator/grid/14,14", "key RightArrow"));
+            Assert.False(s.LoggedErrors);
+        }
+
+        [Fact]
+        public void RightArrowMovesATargetMarkerOntoAnEmptyRightCell()
+        {
+            var s = OpenEditor();
+            s.Run("key A", "key Return");
+            Transform marker = Editor.selected.GetComponentInChildren<targetHandler>().transform;
+            float x = marker.position.x;
+            s.Run("key RightArrow");
+            Assert.Equal(x + 1, marker.position.x, 2);
+            s.Run("click LevelCreator/grid/14,2", "key A", "key RightArrow");
+            Assert.False(s.LoggedErrors);
         }
 
         [Fact]
@@ -168,6 +194,17 @@ namespace Tests
             Assert.Equal("[menu] panel=DefaultScreen", s.Run("key Alpha0", "click Canvas_Screen/QuitConfirm_Screen/Yes", "wait 0.1"));
             new Session(s.Dir);
             Assert.Equal(new[] { true, true, false, false }, GameManager.instance.StandardLevels.Select(l => l.isFavorite).ToArray());
+            Assert.False(s.LoggedErrors);
+        }
+
+        [Fact]
+        public void DeletingTheFirstLevelOpensTheNewFirstLevel()
+        {
+            var s = OpenEditor();
+            s.Run("key Alpha3", "key Alpha1", "click Canvas_Screen/OpenLevel_Screen/Levels/1", "wait 0.2", "key Alpha7", "click Canvas_Screen/DeleteConfirm_Screen/Yes");
+            Assert.Equal(new[] { "*3", "2" }, Saved(s));
+            Assert.Contains("panel=DefaultScreen level=\"LEVEL: 1/2\"", s.Run("wait 0.1"));
+            Assert.Equal(3, Editor.Tiles.Count(t => !t.Empty));
             Assert.False(s.LoggedErrors);
         }
 

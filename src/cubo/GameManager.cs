@@ -402,6 +402,10 @@ namespace cubo
             FileStream file = File.Create(Application.persistentDataPath + "/playerdata.dat");
 
             PlayerData data = new PlayerData();
+            data.LastLevelDone = LastLevelDone;
+            data.BetterGraphics = UsingBetterGraphics;
+            data.MusicVolume = audioManager.instance.musicSource.volume;
+            data.EfxVolume = audioManager.instance.efxSource.volume;
             data.tiletypes = new List<string>();
             data.tiletypes.AddRange(StandardTilesTypes);
 

@@ -733,9 +733,9 @@ namespace cubo
             }
             // RemoveAt takes level as a 0-based index, while LoadCreatedLevel reads it as a
             // 1-based number. With level = 2, the third entry is removed and the entry now at
-            // index 1 is opened.
+            // index 1 is opened; with level = 0 the new first level is opened.
             GameManager.instance.StandardLevels.RemoveAt(level);
-            LoadCreatedLevel(level);
+            LoadCreatedLevel(level > 0 ? level : 1);
             Animator temp_anim = GameObject.Find("Canvas_Screen").transform.Find("DefaultScreen").GetComponent<Animator>();
             FindObjectOfType<ScreenManager>().OpenPanel(temp_anim);
             
@@ -851,7 +851,7 @@ namespace cubo
                 {
                     if (SelectedTile / myGridX >= myGridY - 1)
                         return;
-                    SelectedTile = SelectedTile + myGridY;
+                    SelectedTile = SelectedTile + myGridX;
                     SelectTileVertical((int)SelectedTile);
                 }
                 
@@ -859,13 +859,13 @@ namespace cubo
                 {
                     if (SelectedTile / myGridX <= 0)
                         return;
-                    SelectedTile = SelectedTile - myGridY;
+                    SelectedTile = SelectedTile - myGridX;
                     SelectTileVertical((int)SelectedTile);
                 }
                 
                 if (Input.GetKeyDown(KeyCode.LeftArrow))
                 {
-                    if (SelectedTile / myGridY <= 0)
+                    if (SelectedTile % myGridX <= 0)
                         return;
                     SelectedTile = SelectedTile - 1;
                     SelectTileHorizontal((int)SelectedTile - 1);
@@ -874,7 +874,7 @@ namespace cubo
                 
                 if (Input.GetKeyDown(KeyCode.RightArrow))
                 {
-                    if (SelectedTile / myGridY >= myGridX)
+                    if (SelectedTile % myGridX >= myGridX - 1)
                         return;
                     SelectedTile = SelectedTile + 1;
                     SelectTileHorizontal((int)SelectedTile + 1);
@@ -896,7 +896,7 @@ namespace cubo
                     SetInteractionMode(interactingType.waitingforTarget);
                 }   
             }            
-            else if (interactingMode == interactingType.editing)
+            else if (interactingMode == interactingType.editing && selected != null)
             {
                 if (selected.isMulticolor)
                 {

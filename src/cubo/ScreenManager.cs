@@ -436,7 +436,7 @@ namespace cubo
         private IEnumerator EnablePanelDelayed(Animator anim, float time){
 
             if (m_Open == anim){
-                yield return null;
+                yield break;
             }
             
             yield return new WaitForSeconds(time);

@@ -53,7 +53,8 @@ namespace cubo
 			efxSource.volume = vol;
 			efxSource.pitch = pitch;
 			efxSource.loop = true;
-			efxSource.PlayOneShot(clip);
+			efxSource.clip = clip;
+			efxSource.Play();
 			}
 			else
 				efxSource.PlayOneShot(clip);
