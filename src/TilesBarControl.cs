@@ -25,7 +25,7 @@ public class TilesBarControl : MonoBehaviour {
 		Tiles.Clear();	
 	int i = 0;	
 	foreach(string type in GameManager.instance.StandardTilesTypes){
-	GameObject obj = Instantiate(tileUI)as GameObject;
+	GameObject obj = Instantiate(tileUI);
 		obj.transform.Find("label").GetComponent<Text>().text = type;
 		Vector2 scale = Vector2.one;
 		obj.transform.SetParent(parent);    

@@ -75,9 +75,9 @@ public class bot : MonoBehaviour
         {
 
             // The check stops a trigger from respawning the cube after the level has ended.
-            if (cubo.GameManager.instance.playing)
+            if (GameManager.instance.playing)
             {
-                cubo.GameManager.instance.ExplodeAndRespaw();
+                GameManager.instance.ExplodeAndRespaw();
                 GetComponentInChildren<Animator>().SetTrigger("attack");
             }
 

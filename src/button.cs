@@ -77,7 +77,7 @@ public class button : MonoBehaviour
 
     IEnumerator Activeit()
     {
-        cubo.audioManager.instance.PlaySingle(cubo.audioManager.instance.clips[6]);
+        audioManager.instance.PlaySingle(audioManager.instance.clips[6]);
         ActiveState.SetActive(true);
         // Waiting one frame shows the active state before the inactive one is hidden.
         yield return new WaitForSeconds(0);

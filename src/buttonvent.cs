@@ -74,7 +74,7 @@ public class buttonvent : MonoBehaviour
     IEnumerator Activeit()
     {
         Debug.Log("pressed");
-        cubo.audioManager.instance.PlaySingle(cubo.audioManager.instance.clips[6]);
+        audioManager.instance.PlaySingle(audioManager.instance.clips[6]);
         ActiveState.SetActive(true);
         yield return new WaitForSeconds(0);
         InactiveState.SetActive(false);

@@ -76,7 +76,7 @@ public class colortile : MonoBehaviour
 
                 // The Player must have a child named after this tile's tag, with its own first
                 // child, or this line throws.
-                GameObject.FindWithTag("Player").GetComponent<Player>().transform.Find(gameObject.tag).transform.GetChild(0).gameObject.SetActive(true);
+                GameObject.FindWithTag("Player").GetComponent<Player>().transform.Find(gameObject.tag).GetChild(0).gameObject.SetActive(true);
 
                 GameManager.instance.ActiveCubeColor(gameObject.tag);
 

@@ -21,7 +21,7 @@ public class quickmenu : MonoBehaviour {
 	}
 
 	public void Open(bool value, bool targeting){
-		cubo.CTile sel = LevelCreator.instance.selected;
+		CTile sel = LevelCreator.instance.selected;
 
 		// Does nothing when no tile is selected in the editor.
 		if(!sel) return;

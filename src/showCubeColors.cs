@@ -29,7 +29,7 @@ public class showCubeColors : MonoBehaviour {
 	public void ShowColors(bool value){
 
 		if(value == true){
-			if((GameObject.Find("Canvas_Screen").transform.Find("Colors_Screen"))){
+			if(GameObject.Find("Canvas_Screen").transform.Find("Colors_Screen")){
 		            Animator anim = GameObject.Find("Canvas_Screen").transform.Find("Colors_Screen").GetComponent<Animator>();
 					FindObjectOfType<ScreenManager>().OpenPanel(anim);
             

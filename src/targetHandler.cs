@@ -49,11 +49,11 @@ public class targetHandler : MonoBehaviour {
 			
 		// The owning CTile sits three parents up; a different hierarchy makes this null, and the
 		// move is skipped.
-		CTile fromtile = transform.parent.transform.parent.transform.parent.GetComponent<CTile>();
+		CTile fromtile = transform.parent.parent.parent.GetComponent<CTile>();
 		if(fromtile != null){
 			// Finds the right neighbour by the name "x,y" made from the source coordinates and
 			// moves right only when that tile exists and is empty.
-			GameObject totile = GameObject.Find(((fromtile.coordinates.x+1).ToString()+","+fromtile.coordinates.y.ToString()).ToString());
+			GameObject totile = GameObject.Find((fromtile.coordinates.x+1).ToString()+","+fromtile.coordinates.y.ToString());
 			if(totile != null && totile.GetComponent<CTile>().Empty){
 				transform.Translate(Vector3.right);
 			}

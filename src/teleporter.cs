@@ -39,7 +39,7 @@ public class teleporter : MonoBehaviour
             {
                 if (t.gameObject.tag == gameObject.tag && t.gameObject != gameObject)
                 {
-                    Target = t.gameObject.transform;
+                    Target = t.transform;
                 }
             }
         }

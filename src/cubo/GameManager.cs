@@ -50,7 +50,7 @@ namespace cubo
 
         void Awake()
         {
-            if (UnityEngine.Application.platform == RuntimePlatform.Android)
+            if (Application.platform == RuntimePlatform.Android)
             {
                 ControledBy = controltype.Remote;
             }
@@ -250,7 +250,7 @@ namespace cubo
         void killAndRespaw()
         {
             Destroy(GameObject.FindGameObjectWithTag("Player"));
-            PlaceThePlayer(1, FindFirstObjectByType<startplayer>().gameObject.transform, Quaternion.identity, null);
+            PlaceThePlayer(1, FindFirstObjectByType<startplayer>().transform, Quaternion.identity, null);
         }
 
         IEnumerator Explode()
@@ -263,7 +263,7 @@ namespace cubo
 
             if (lifes > 0)
             {
-                PlaceThePlayer(1, FindFirstObjectByType<startplayer>().gameObject.transform, Quaternion.identity, null);
+                PlaceThePlayer(1, FindFirstObjectByType<startplayer>().transform, Quaternion.identity, null);
             }
             else
             {
@@ -307,7 +307,7 @@ namespace cubo
 
             foreach (string colors in ActivedColors)
             {
-                player.transform.Find(colors).transform.GetChild(0).gameObject.SetActive(true);
+                player.transform.Find(colors).GetChild(0).gameObject.SetActive(true);
             }
         }
 
@@ -335,7 +335,7 @@ namespace cubo
 
             foreach (string colors in ActivedColors)
             {
-                player.transform.Find(colors).transform.GetChild(0).gameObject.SetActive(true);
+                player.transform.Find(colors).GetChild(0).gameObject.SetActive(true);
             }
 
             player.transform.localEulerAngles = new Vector3(0, 90, 0);

@@ -168,11 +168,11 @@ namespace cubo
                     Ntile.transform.eulerAngles = new Vector3(90, 0, 0);
                     if (Ntile.transform.Find("active"))
                     {
-                        Ntile.transform.Find("active").transform.eulerAngles = new Vector3(90, 0, aux);
+                        Ntile.transform.Find("active").eulerAngles = new Vector3(90, 0, aux);
                     }
                     if (Ntile.transform.Find("inactive"))
                     {
-                        Ntile.transform.Find("inactive").transform.eulerAngles = new Vector3(90, 0, aux);
+                        Ntile.transform.Find("inactive").eulerAngles = new Vector3(90, 0, aux);
                     }
                 }
                 else
@@ -358,11 +358,11 @@ namespace cubo
                     Ntile.transform.eulerAngles = new Vector3(90, 0, 0);
                     if (Ntile.transform.Find("active"))
                     {
-                        Ntile.transform.Find("active").transform.eulerAngles = new Vector3(90, 0, aux);
+                        Ntile.transform.Find("active").eulerAngles = new Vector3(90, 0, aux);
                     }
                     if (Ntile.transform.Find("inactive"))
                     {
-                        Ntile.transform.Find("inactive").transform.eulerAngles = new Vector3(90, 0, aux);
+                        Ntile.transform.Find("inactive").eulerAngles = new Vector3(90, 0, aux);
                     }
                 }
                 else

@@ -315,9 +315,9 @@ namespace cubo
                 SetTarget(selected.coordinates, false);
             }
             
-                selected.gameObject.transform.GetChild(0).transform.Find("active").transform.eulerAngles = new Vector3(90, 0, angle);
-                if (selected.gameObject.transform.GetChild(0).transform.Find("inactive"))
-                    selected.gameObject.transform.GetChild(0).transform.Find("inactive").transform.eulerAngles = new Vector3(90, 0, angle);
+                selected.transform.GetChild(0).Find("active").eulerAngles = new Vector3(90, 0, angle);
+                if (selected.transform.GetChild(0).Find("inactive"))
+                    selected.transform.GetChild(0).Find("inactive").eulerAngles = new Vector3(90, 0, angle);
         }
         
         public void setAttributeValue(int attr, int value)
@@ -333,8 +333,8 @@ namespace cubo
             string msg = target.x.ToString() + "," + target.y.ToString();
             selected.Atributtes[4] = msg;
             // The line runs between the two cells at height 0.35, with grid y mapped to world z.
-            Vector3 v_diff1 = new Vector3((float)selected.coordinates.x, (float).35f, (float)selected.coordinates.y);
-            Vector3 v_diff2 = new Vector3((float)target.x, (float).35f, (float)target.y);
+            Vector3 v_diff1 = new Vector3(selected.coordinates.x, .35f, selected.coordinates.y);
+            Vector3 v_diff2 = new Vector3(target.x, .35f, target.y);
             Vector3[] positions = new Vector3[]{ v_diff1, v_diff2 };
             if (selected.transform.GetChild(0).Find("line"))
                 selected.transform.GetChild(0).Find("line").GetComponent<LineRenderer>().SetPositions(positions);
@@ -387,12 +387,12 @@ namespace cubo
             {
                 for (int x = 0; x < myGridX; x++)
                 {
-                    GameObject tile = Instantiate(gridPrefab) as GameObject;
+                    GameObject tile = Instantiate(gridPrefab);
                     tile.transform.position = new Vector3(x, 0, y);
                     tile.name = x + "," + y;
                     tile.GetComponent<CTile>().enabled = true;
                     tile.GetComponent<CTile>().coordinates = new Vector2(x, y);
-                    tile.transform.parent = transform.Find("grid").transform;
+                    tile.transform.parent = transform.Find("grid");
                     Tiles.Add(tile.GetComponent<CTile>());
                     // The grid prefab also carries a Tile component, which is destroyed so the
                     // cell is driven by CTile alone.
@@ -505,11 +505,11 @@ namespace cubo
                     temp_applyTile.transform.eulerAngles = new Vector3(90, 0, 0);
                     if (temp_applyTile.transform.Find("active"))
                     {
-                        temp_applyTile.transform.Find("active").transform.eulerAngles = new Vector3(90, 0, angle);
+                        temp_applyTile.transform.Find("active").eulerAngles = new Vector3(90, 0, angle);
                     }
                     if (temp_applyTile.transform.Find("inactive"))
                     {
-                        temp_applyTile.transform.Find("inactive").transform.eulerAngles = new Vector3(90, 0, angle);
+                        temp_applyTile.transform.Find("inactive").eulerAngles = new Vector3(90, 0, angle);
                     }
                     selected.Atributtes[2] = temp_datalevel._direction;
                 }
@@ -579,11 +579,11 @@ namespace cubo
                     temp_applyTile.transform.eulerAngles = new Vector3(90, 0, 0);
                     if (temp_applyTile.transform.Find("active"))
                     {
-                        temp_applyTile.transform.Find("active").transform.eulerAngles = new Vector3(90, 0, angle);
+                        temp_applyTile.transform.Find("active").eulerAngles = new Vector3(90, 0, angle);
                     }
                     if (temp_applyTile.transform.Find("inactive"))
                     {
-                        temp_applyTile.transform.Find("inactive").transform.eulerAngles = new Vector3(90, 0, angle);
+                        temp_applyTile.transform.Find("inactive").eulerAngles = new Vector3(90, 0, angle);
                     }
                     selected.Atributtes[2] = temp_datalevel._direction;
                 }

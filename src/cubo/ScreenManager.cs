@@ -133,9 +133,9 @@ namespace cubo
                     // Only DefaultScreen opens the pause menu.
                     if ((m_Open.gameObject.name != "GameMode_Screen") && (m_Open.gameObject.name == "DefaultScreen"))
                     {
-                        if ((GameObject.Find("Canvas_Screen").transform.Find("MainMenu_Screen")))
+                        if (GameObject.Find("Canvas_Screen").transform.Find("MainMenu_Screen"))
                         {
-                            Animator anim = ((GameObject.Find("Canvas_Screen").transform.Find("MainMenu_Screen")).GetComponent<Animator>());
+                            Animator anim = GameObject.Find("Canvas_Screen").transform.Find("MainMenu_Screen").GetComponent<Animator>();
                             if (m_Open != anim)
                             {
                                 GameManager.instance.Pause();
@@ -146,7 +146,7 @@ namespace cubo
 
                         //testmode exit back to level creator
                         if(SceneManager.GetActiveScene().name == "testmode"){
-                            Animator anim = ((GameObject.Find("Canvas_Screen").transform.Find("MainMenu_Screen")).GetComponent<Animator>());
+                            Animator anim = GameObject.Find("Canvas_Screen").transform.Find("MainMenu_Screen").GetComponent<Animator>();
                             if (m_Open != anim)
                             {
                                 GameManager.instance.Pause();
@@ -239,7 +239,7 @@ namespace cubo
 
                         if (GameObject.Find("Canvas_Screen").transform.Find("OpenLevel_Screen"))
                         {
-                            Animator anim = ((GameObject.Find("Canvas_Screen").transform.Find("OpenLevel_Screen")).GetComponent<Animator>());
+                            Animator anim = GameObject.Find("Canvas_Screen").transform.Find("OpenLevel_Screen").GetComponent<Animator>();
                             FindFirstObjectByType<ScreenManager>().OpenPanel(anim);
                             FindFirstObjectByType<LevelScreenLoader>().populate(FavoritesSelected);
                         }
@@ -255,7 +255,7 @@ namespace cubo
                     if (Input.GetKeyDown(KeyCode.Alpha5))
                     {
                         if(GameManager.instance.OpenLevel != null && GameObject.Find("Canvas_Screen").transform.Find("UpdateConfirm_Screen")){
-                            Animator anim = ((GameObject.Find("Canvas_Screen").transform.Find("UpdateConfirm_Screen")).GetComponent<Animator>());
+                            Animator anim = GameObject.Find("Canvas_Screen").transform.Find("UpdateConfirm_Screen").GetComponent<Animator>();
                             OpenPanel(anim);
                         }
                     }
@@ -264,14 +264,14 @@ namespace cubo
                     if (Input.GetKeyDown(KeyCode.Alpha6))
                     {
                         if(GameObject.Find("Canvas_Screen").transform.Find("SaveConfirm_Screen")){
-                            Animator anim = ((GameObject.Find("Canvas_Screen").transform.Find("SaveConfirm_Screen")).GetComponent<Animator>());
+                            Animator anim = GameObject.Find("Canvas_Screen").transform.Find("SaveConfirm_Screen").GetComponent<Animator>();
                             OpenPanel(anim);
                         }
                     }
 
                     if(Input.GetKeyDown(KeyCode.Alpha0)){
                         if(GameObject.Find("Canvas_Screen").transform.Find("QuitConfirm_Screen")){
-                            Animator anim = ((GameObject.Find("Canvas_Screen").transform.Find("QuitConfirm_Screen")).GetComponent<Animator>());
+                            Animator anim = GameObject.Find("Canvas_Screen").transform.Find("QuitConfirm_Screen").GetComponent<Animator>();
                             OpenPanel(anim);
                         }
                     }
@@ -279,7 +279,7 @@ namespace cubo
                     //delete
                     if(Input.GetKeyDown(KeyCode.Alpha7)){
                         if(GameObject.Find("Canvas_Screen").transform.Find("DeleteConfirm_Screen")){
-                            Animator anim = ((GameObject.Find("Canvas_Screen").transform.Find("DeleteConfirm_Screen")).GetComponent<Animator>());
+                            Animator anim = GameObject.Find("Canvas_Screen").transform.Find("DeleteConfirm_Screen").GetComponent<Animator>();
                             OpenPanel(anim);
                         }
                         }
@@ -333,7 +333,7 @@ namespace cubo
         IEnumerator StartGame()
         {
             
-            Animator anim = ((GameObject.Find("Canvas_Screen").transform.Find("DefaultScreen")).GetComponent<Animator>());
+            Animator anim = GameObject.Find("Canvas_Screen").transform.Find("DefaultScreen").GetComponent<Animator>();
             FindFirstObjectByType<ScreenManager>().OpenPanel(anim);
 
 
@@ -388,7 +388,7 @@ namespace cubo
         //button use 
         public void OpenLastPanel()
         {
-            if ((Last_Open != null))
+            if (Last_Open != null)
             {
                 OpenPanel(Last_Open);
             }
