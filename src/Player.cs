@@ -272,8 +272,7 @@ public void Roll(string Direction){
 	/// the order matters because ActualTile reads usingTile.
 	/// </summary>
 	IEnumerator DoRoll(Vector3 aPoint, Vector3 aAxis, float aAngle, float aDuration){
-	Tile this_tile = ActualTile;	
-		this_tile.SendMessage("DoExitfunction");
+		ActualTile.SendMessage("DoExitfunction");
 		
 		ismoving = true;
 		 	

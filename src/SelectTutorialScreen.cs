@@ -34,13 +34,12 @@ public class SelectTutorialScreen : MonoBehaviour {
 		{
 			GameObject b = Instantiate<GameObject>(buttonTut);
 			b.transform.Find("label").GetComponent<Text>().text = text;
-			Vector2 ls = Vector2.one;
 			b.transform.SetParent(parent);
-			b.transform.localScale = (Vector3)ls;
+			b.transform.localScale = Vector2.one;
 			b.transform.rotation = parent.rotation;
 			b.transform.localPosition = parent.position;
 			b.GetComponent<UIButton>().ID = i;
-			b.name = (i).ToString();
+			b.name = i.ToString();
 			ListofButtons.Add(b.GetComponent<UIButton>());
 			i++;
 		}

@@ -27,9 +27,8 @@ public class TilesBarControl : MonoBehaviour {
 	foreach(string type in GameManager.instance.StandardTilesTypes){
 	GameObject obj = Instantiate(tileUI);
 		obj.transform.Find("label").GetComponent<Text>().text = type;
-		Vector2 scale = Vector2.one;
 		obj.transform.SetParent(parent);    
-    	obj.transform.localScale = scale;
+    	obj.transform.localScale = Vector2.one;
         obj.transform.rotation = parent.rotation;
     	obj.transform.localPosition = parent.position;
 		obj.GetComponent<UIButton>().ID = i;
@@ -37,8 +36,7 @@ public class TilesBarControl : MonoBehaviour {
 		Tiles.Add(obj.GetComponent<UIButton>());
 		// The icon is loaded from Resources at Tiles/type/ui; if it is missing, the sprite is
 		// null.
-		Sprite thisone = Resources.Load<Sprite>("Tiles/"+type+"/ui");
-		obj.transform.Find("Image").GetComponent<Image>().sprite = thisone;
+		obj.transform.Find("Image").GetComponent<Image>().sprite = Resources.Load<Sprite>("Tiles/"+type+"/ui");
 	i++;
 		}
 		

@@ -143,8 +143,7 @@ public class UIButton : MonoBehaviour
 
     public void SetGraphics()
     {
-        bool value = GetComponent<Toggle>().isOn;
-        GameManager.instance.UsingBetterGraphics = value;
+        GameManager.instance.UsingBetterGraphics = GetComponent<Toggle>().isOn;
         GameObject.FindObjectOfType<ScreenManager>().UpdateGraphics();
     }
 

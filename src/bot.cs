@@ -23,7 +23,6 @@ public class bot : MonoBehaviour
             {
                 Startpoint = transform.position;
                 Target = transform.parent.GetComponent<Tile>().Target;
-                //convert sor
                 var _sortOriginY = (int)(transform.parent.GetComponent<Tile>().coordinates.y * 10 * -1);
                 var _sortTargetY = (int)(Target.y * 10 * -1);
 
@@ -57,7 +56,7 @@ public class bot : MonoBehaviour
         {
             // One leg lasts dist / speed seconds; with dist 3 and speed 3 the bot reaches Target
             // after 1 second and returns after 2.
-            var rate = Mathf.PingPong(Time.time / (dist / speed), 1f); ;
+            var rate = Mathf.PingPong(Time.time / (dist / speed), 1f);
             transform.position = Vector3.Lerp(Startpoint, Target, rate);
         }
 

@@ -122,18 +122,16 @@ public class carrier : MonoBehaviour
         ActiveState.transform.Rotate(rotation);
         InactiveState.transform.Rotate(rotation);
         //update the tile position
-        Vector3 end = endPos;
         // Start and target swap so the next ride goes back the other way.
         Target = Startpoint;
-        Startpoint = end;
+        Startpoint = endPos;
 
         // Rounding removes the float drift left by Lerp, so the Tile coordinates stay whole grid
         // cells.
-        endPos.x = (Mathf.Round(endPos.x));
-        endPos.z = (Mathf.Round(endPos.z));
+        endPos.x = Mathf.Round(endPos.x);
+        endPos.z = Mathf.Round(endPos.z);
 
-        Vector2 newcoord = new Vector2(endPos.x, endPos.z);
-        _parentTile.coordinates = newcoord;
+        _parentTile.coordinates = new Vector2(endPos.x, endPos.z);
 
         // The cube is stopped only after arrival, so input stays locked for the whole ride.
         player.SendMessage("SetStopedState");

@@ -99,8 +99,8 @@ public class startplayer : MonoBehaviour
         InactiveState.SetActive(false);
     }
     IEnumerator finish(Transform thisTransform, Vector3 startPos, Vector3 endPos, float time)
-    {;
-        float i = 00f;
+    {
+        float i = 0.0f;
         float rate = 1.0f / time;
         while (i < 1.0f)
         {

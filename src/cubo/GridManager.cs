@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using System;
-using System.Linq;
 
 /// <summary>
 /// grid 管理者
@@ -38,7 +37,7 @@ namespace cubo
         public int Miny = 1000;
 
         [HideInInspector]
-        public int Maxx = 00;
+        public int Maxx = 0;
 
         [HideInInspector]
         public int Maxy = 0;
@@ -81,9 +80,7 @@ namespace cubo
 
             // Every colour starts as available; each "color" tile below removes its colour, so
             // what remains is the set the level never places.
-            string[] strin = new string[] { "blue", "green", "red", "orange", "yellow", "pink" };
-
-            GameManager.instance.ActivedColors.AddRange(strin.ToList());
+            GameManager.instance.ActivedColors.AddRange(new string[] { "blue", "green", "red", "orange", "yellow", "pink" });
 
             int Index = 0;
 
@@ -279,9 +276,7 @@ namespace cubo
             GameManager.instance.ActivedColors.Clear();
 
 
-            string[] strin = new string[] { "blue", "green", "red", "orange", "yellow", "pink" };
-
-            GameManager.instance.ActivedColors.AddRange(strin.ToList());
+            GameManager.instance.ActivedColors.AddRange(new string[] { "blue", "green", "red", "orange", "yellow", "pink" });
 
             int Index = 0;
 

@@ -364,9 +364,6 @@ namespace cubo
                 return;
             }
 
-            int colorIndex = 0;
-            int.TryParse(selected.Atributtes[3], out colorIndex);
-
             QuickMenu.Open(true, false);
         }
         
@@ -452,10 +449,7 @@ namespace cubo
                 }
             }
 
-            Level te_level = new Level();
-            te_level.leveldata = new List<TileAttr>(temporal);
-
-            GameManager.instance.TestingLevel.leveldata = te_level.leveldata;
+            GameManager.instance.TestingLevel.leveldata = new List<TileAttr>(temporal);
             GameManager.instance.InitTestMode();
         }
         
@@ -825,8 +819,7 @@ namespace cubo
                 {
                     if (selected.Empty)
                     {
-                        string temp = GameManager.instance.StandardTilesTypes[0];
-                        ApplyTile(temp);
+                        ApplyTile(GameManager.instance.StandardTilesTypes[0]);
                     }                
                 else
                     {
@@ -838,8 +831,7 @@ namespace cubo
                 {
                     if (selected.Empty)
                     {
-                        string temp = GameManager.instance.StandardTilesTypes[0];
-                        ApplyTile(temp);
+                        ApplyTile(GameManager.instance.StandardTilesTypes[0]);
                     }                
                 else
                     {
@@ -982,15 +974,11 @@ namespace cubo
                     return;
                 }
                 
-                int x = (int)selected.coordinates.x;
-                int y = (int)selected.coordinates.y;
-                Vector2 target = new Vector2(x, y);	
 				// Atributtes[4] is expected in "x,y" form here. SetInteractionMode fills it on
 				// entering this mode.
 				string[] punto = selected.Atributtes [4].Split (',');
-				x = int.Parse(punto [0]);
-				y = int.Parse(punto [1]);
-				target = new Vector2(x, y);
+				int x = int.Parse(punto [0]);
+				int y = int.Parse(punto [1]);
                 string direction = selected.Atributtes[2];
                 // Any direction other than W or E, including the unrotated "O", moves the target
                 // along y with Up/Down. W and E move it along x with Left/Right. Both axes are
@@ -1023,7 +1011,7 @@ namespace cubo
                 }
                 
                 
-                target = new Vector2(x, y);
+                Vector2 target = new Vector2(x, y);
                 // The target is rewritten every frame in this mode, even when no arrow was
                 // pressed, which also refreshes the line and the quick-menu position.
                 SetTarget(target, true);

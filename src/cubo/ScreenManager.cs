@@ -352,8 +352,7 @@ namespace cubo
         {
             if (FindFirstObjectByType<PostProcessingBehaviour>())
             {
-                bool is_on = GameManager.instance.UsingBetterGraphics;
-                FindFirstObjectByType<PostProcessingBehaviour>().enabled = is_on;
+                FindFirstObjectByType<PostProcessingBehaviour>().enabled = GameManager.instance.UsingBetterGraphics;
                 // Level lights are only switched once loading has finished.
                 if(GameManager.loadingDone)
                     UpdateLevelGraphics();
@@ -364,9 +363,7 @@ namespace cubo
         {
             bool is_on = GameManager.instance.UsingBetterGraphics;
             //All Level Lights
-            List<Light> foundLights = new List<Light>();
-            foundLights.AddRange(FindObjectsOfType<Light>());
-            foreach (Light light in foundLights)
+            foreach (Light light in FindObjectsOfType<Light>())
             {
                 light.enabled = is_on;
             }
