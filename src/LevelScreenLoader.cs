@@ -42,21 +42,21 @@ public class LevelScreenLoader : MonoBehaviour
                 // position among the buttons shown.
                 int _index = GameManager.instance.StandardLevels.IndexOf(level) + 1;
 
-                GameObject toinst = Instantiate(UIprefab);
+                GameObject button = Instantiate(UIprefab);
 
-                toinst.SetActive(true);
+                button.SetActive(true);
 
                 //if you need togive special ROtation to the UI
 
-                toinst.transform.rotation = _parent.rotation;
+                button.transform.rotation = _parent.rotation;
 
-                toinst.GetComponent<LevelButton>().id = _index;
-                toinst.name = _index.ToString();
-                toinst.GetComponent<LevelButton>().text.text = count.ToString();
-                toinst.transform.SetParent(_parent);
-                toinst.transform.localScale = Vector3.one;
+                button.GetComponent<LevelButton>().id = _index;
+                button.name = _index.ToString();
+                button.GetComponent<LevelButton>().text.text = count.ToString();
+                button.transform.SetParent(_parent);
+                button.transform.localScale = Vector3.one;
 
-                toinst.transform.localPosition = _parent.position;
+                button.transform.localPosition = _parent.position;
 
 
                 bool forceActive;
@@ -73,7 +73,7 @@ public class LevelScreenLoader : MonoBehaviour
                 }
 
                 // Sorting orders start at 21, above 20.
-                toinst.GetComponent<LevelButton>().SetInteractingmode(count + 20, forceActive);
+                button.GetComponent<LevelButton>().SetInteractingmode(count + 20, forceActive);
 
                 count++;
 

@@ -10,7 +10,7 @@ public class RotateObject : MonoBehaviour {
 	public bool spaceWorld;
 	public bool delay;
 
-	float _lerp;
+	float currentSpeed;
 	
 	// Update is called once per frame
 	void Update () {
@@ -20,15 +20,15 @@ public class RotateObject : MonoBehaviour {
 		// With delay on, the speed builds up by about speed times deltaTime each frame and is
 		// capped at plus or minus the size of speed.
 		if(delay){
-		_lerp += Mathf.LerpUnclamped(0f,speed,Time.deltaTime);
-		_lerp = Mathf.Clamp(_lerp,-Mathf.Abs(speed),Mathf.Abs(speed));	
+		currentSpeed += Mathf.LerpUnclamped(0f,speed,Time.deltaTime);
+		currentSpeed = Mathf.Clamp(currentSpeed,-Mathf.Abs(speed),Mathf.Abs(speed));	
 		}
 	else {
-		_lerp = speed;
+		currentSpeed = speed;
 	}
 
-		transform.Rotate(new Vector3(_X == false ? 0 : _lerp*Time.deltaTime,
-									 _Y == false ? 0 : _lerp*Time.deltaTime ,
-									 _Z == false ? 0 : _lerp*Time.deltaTime ),(spaceWorld == false ? Space.Self : Space.World));
+		transform.Rotate(new Vector3(_X == false ? 0 : currentSpeed*Time.deltaTime,
+									 _Y == false ? 0 : currentSpeed*Time.deltaTime ,
+									 _Z == false ? 0 : currentSpeed*Time.deltaTime ),(spaceWorld == false ? Space.Self : Space.World));
 	}
 }

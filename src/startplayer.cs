@@ -32,7 +32,7 @@ public class startplayer : MonoBehaviour
         // mid-level only stops the cube.
         if (actived && completed)
         {
-            GameObject Player = GameObject.FindWithTag("Player");
+            GameObject player = GameObject.FindWithTag("Player");
             // Data is saved and playing cleared before anything else, so the bots' triggers no
             // longer respawn the cube.
             GameManager.instance.SavePlayerData();
@@ -42,23 +42,23 @@ public class startplayer : MonoBehaviour
             ActiveState.GetComponent<Animator>().SetBool("over", true);
             FindFirstObjectByType<CameraFollow>().SetCurrentSector(this.transform);
             FindFirstObjectByType<CameraFollow>().Aproximate(2.5f, 3);
-            Player.GetComponent<Player>().SendMessage("DisableMobileController");
-            Player.GetComponent<RotateObject>().enabled = true;
+            player.GetComponent<Player>().SendMessage("DisableMobileController");
+            player.GetComponent<RotateObject>().enabled = true;
             // The cube glides to target over 3.8 seconds while the finish panel opens after 4.5.
-            StartCoroutine(finish(Player.transform, Player.transform.position, target.transform.position, 3.8f));
+            StartCoroutine(finish(player.transform, player.transform.position, target.transform.position, 3.8f));
             //active score menu
             //start animation
-            string k = "FinishMenuScreen";
+            string screenName = "FinishMenuScreen";
             // Levels that aren't favourites use the N variant of the finish screen.
             if (!GameManager.instance.PlayingLevelObj.isFavorite)
             {
-                k = "FinishMenuScreenN";
+                screenName = "FinishMenuScreenN";
             }
-            GameObject.FindGameObjectWithTag("screens").transform.Find(k).gameObject.SetActive(true);
+            GameObject.FindGameObjectWithTag("screens").transform.Find(screenName).gameObject.SetActive(true);
             // GameObject.Find only returns active objects, which is why the panel is switched on
             // first.
-            Animator p = GameObject.Find(k).GetComponent<Animator>();
-            FindFirstObjectByType<ScreenManager>().OpenPanel(p, 4.5f);
+            Animator panel = GameObject.Find(screenName).GetComponent<Animator>();
+            FindFirstObjectByType<ScreenManager>().OpenPanel(panel, 4.5f);
 
         }
         else

@@ -22,24 +22,24 @@ namespace cubo
 
         public void AddFX(int index, Vector3 location, Color color)
         {
-            GameObject lightbattle = Instantiate(FX[index], location, Quaternion.identity) as GameObject;
-            lightbattle.name = "fx";
-            if (lightbattle.GetComponent<ParticleSystem>())
+            GameObject effect = Instantiate(FX[index], location, Quaternion.identity) as GameObject;
+            effect.name = "fx";
+            if (effect.GetComponent<ParticleSystem>())
             {
-                var main = lightbattle.GetComponent<ParticleSystem>().main;
+                var main = effect.GetComponent<ParticleSystem>().main;
                 main.startColor = color;
             }
         }
 
         public void AddFX(int index, Vector3 location)
         {
-            GameObject lightbattle = Instantiate(FX[index], location, Quaternion.identity) as GameObject;
-            lightbattle.name = "fx";
+            GameObject effect = Instantiate(FX[index], location, Quaternion.identity) as GameObject;
+            effect.name = "fx";
         }
         public void AddFX(int index, Vector3 location, Quaternion angle)
         {
-            GameObject lightbattle = Instantiate(FX[index], location, angle) as GameObject;
-            lightbattle.name = "fx";
+            GameObject effect = Instantiate(FX[index], location, angle) as GameObject;
+            effect.name = "fx";
         }
     }
 }

@@ -209,9 +209,9 @@ namespace cubo
             FindFirstObjectByType<CameraFollow>().SetCurrentSector(null);
             playing = false;
             audioManager.instance.PlaySingle(audioManager.instance.clips[13]);
-            Transform playerPos = GameObject.FindGameObjectWithTag("Player").transform;
-            DeepDroper.transform.position = playerPos.position;
-            playerPos.parent = DeepDroper.transform;
+            Transform playerTransform = GameObject.FindGameObjectWithTag("Player").transform;
+            DeepDroper.transform.position = playerTransform.position;
+            playerTransform.parent = DeepDroper.transform;
 
             DeepDroper.AddComponent<Rigidbody>();
             DeepDroper.AddComponent<ConstantForce>();
@@ -255,8 +255,8 @@ namespace cubo
 
         IEnumerator Explode()
         {
-            Transform playerPos = GameObject.FindGameObjectWithTag("Player").transform;
-            Vector3 correctedpos = new Vector3(playerPos.position.x - 0.01f, playerPos.position.y - 0.5f, playerPos.position.z - 0.07f);
+            Transform playerTransform = GameObject.FindGameObjectWithTag("Player").transform;
+            Vector3 correctedpos = new Vector3(playerTransform.position.x - 0.01f, playerTransform.position.y - 0.5f, playerTransform.position.z - 0.07f);
             FXManager.instance.AddFX(1, correctedpos);
             audioManager.instance.PlaySingle(audioManager.instance.clips[14]);
             Destroy(GameObject.FindGameObjectWithTag("Player"));
@@ -305,9 +305,9 @@ namespace cubo
             if (parent != null)
                 player.transform.parent = parent;
 
-            foreach (string colors in ActivedColors)
+            foreach (string color in ActivedColors)
             {
-                player.transform.Find(colors).GetChild(0).gameObject.SetActive(true);
+                player.transform.Find(color).GetChild(0).gameObject.SetActive(true);
             }
         }
 
@@ -333,9 +333,9 @@ namespace cubo
             if (parent != null)
                 player.transform.parent = parent;
 
-            foreach (string colors in ActivedColors)
+            foreach (string color in ActivedColors)
             {
-                player.transform.Find(colors).GetChild(0).gameObject.SetActive(true);
+                player.transform.Find(color).GetChild(0).gameObject.SetActive(true);
             }
 
             player.transform.localEulerAngles = new Vector3(0, 90, 0);

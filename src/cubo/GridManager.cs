@@ -145,31 +145,31 @@ namespace cubo
                 // turn, e.g. "W" gives Z 180 and "N" gives Z -90, while the root stays at X 90.
                 if (ta._direction != "O")
                 {
-                    float aux = 0;
+                    float angle = 0;
                     switch (ta._direction)
                     {
                         case "E":
-                            aux = 0;
+                            angle = 0;
                             break;
                         case "W":
-                            aux = 180;
+                            angle = 180;
                             break;
                         case "N":
-                            aux = -90;
+                            angle = -90;
                             break;
                         case "S":
-                            aux = 90;
+                            angle = 90;
                             break;
 
                     }
                     Ntile.transform.eulerAngles = new Vector3(90, 0, 0);
                     if (Ntile.transform.Find("active"))
                     {
-                        Ntile.transform.Find("active").eulerAngles = new Vector3(90, 0, aux);
+                        Ntile.transform.Find("active").eulerAngles = new Vector3(90, 0, angle);
                     }
                     if (Ntile.transform.Find("inactive"))
                     {
-                        Ntile.transform.Find("inactive").eulerAngles = new Vector3(90, 0, aux);
+                        Ntile.transform.Find("inactive").eulerAngles = new Vector3(90, 0, angle);
                     }
                 }
                 else
@@ -178,10 +178,10 @@ namespace cubo
                 }
 
 
-                // A colour that isn't a number leaves number01 at 0; it indexes Colors, so Colors
+                // A colour that isn't a number leaves colorIndex at 0; it indexes Colors, so Colors
                 // must hold at least 7 entries for codes 0-6.
-                int number01 = 0;
-                Int32.TryParse(ta._color, out number01);
+                int colorIndex = 0;
+                Int32.TryParse(ta._color, out colorIndex);
 
                 // Codes outside "0"-"6" leave RequestColor unset and the name and tag empty.
                 switch (ta._color)
@@ -195,7 +195,7 @@ namespace cubo
                     case "6": NewTile.GetComponent<Tile>().RequestColor = color = "yellow"; break;
                 }
 
-                NewTile.GetComponent<Tile>().TileColor = Colors[number01];
+                NewTile.GetComponent<Tile>().TileColor = Colors[colorIndex];
                 Ntile.name = color;
                 // The tag is the colour name, so each of these names must exist as a tag in the
                 // project.
@@ -333,31 +333,31 @@ namespace cubo
 
                 if (ta._direction != "O")
                 {
-                    float aux = 0;
+                    float angle = 0;
                     switch (ta._direction)
                     {
                         case "E":
-                            aux = 0;
+                            angle = 0;
                             break;
                         case "W":
-                            aux = 180;
+                            angle = 180;
                             break;
                         case "N":
-                            aux = -90;
+                            angle = -90;
                             break;
                         case "S":
-                            aux = 90;
+                            angle = 90;
                             break;
 
                     }
                     Ntile.transform.eulerAngles = new Vector3(90, 0, 0);
                     if (Ntile.transform.Find("active"))
                     {
-                        Ntile.transform.Find("active").eulerAngles = new Vector3(90, 0, aux);
+                        Ntile.transform.Find("active").eulerAngles = new Vector3(90, 0, angle);
                     }
                     if (Ntile.transform.Find("inactive"))
                     {
-                        Ntile.transform.Find("inactive").eulerAngles = new Vector3(90, 0, aux);
+                        Ntile.transform.Find("inactive").eulerAngles = new Vector3(90, 0, angle);
                     }
                 }
                 else
@@ -366,8 +366,8 @@ namespace cubo
                 }
 
 
-                int number01 = 0;
-                Int32.TryParse(ta._color, out number01);
+                int colorIndex = 0;
+                Int32.TryParse(ta._color, out colorIndex);
 
                 switch (ta._color)
                 {
@@ -380,7 +380,7 @@ namespace cubo
                     case "6": NewTile.GetComponent<Tile>().RequestColor = color = "yellow"; break;
                 }
 
-                NewTile.GetComponent<Tile>().TileColor = Colors[number01];
+                NewTile.GetComponent<Tile>().TileColor = Colors[colorIndex];
                 Ntile.name = color;
                 Ntile.tag = color;
                 NewTile.transform.GetComponent<SpriteRenderer>().sortingOrder = y * 10 * -1;//sorting by y

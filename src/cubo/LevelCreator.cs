@@ -333,9 +333,9 @@ namespace cubo
             string msg = target.x.ToString() + "," + target.y.ToString();
             selected.Atributtes[4] = msg;
             // The line runs between the two cells at height 0.35, with grid y mapped to world z.
-            Vector3 v_diff1 = new Vector3(selected.coordinates.x, .35f, selected.coordinates.y);
-            Vector3 v_diff2 = new Vector3(target.x, .35f, target.y);
-            Vector3[] positions = new Vector3[]{ v_diff1, v_diff2 };
+            Vector3 lineStart = new Vector3(selected.coordinates.x, .35f, selected.coordinates.y);
+            Vector3 lineEnd = new Vector3(target.x, .35f, target.y);
+            Vector3[] positions = new Vector3[]{ lineStart, lineEnd };
             if (selected.transform.GetChild(0).Find("line"))
                 selected.transform.GetChild(0).Find("line").GetComponent<LineRenderer>().SetPositions(positions);
             if (updateQmenu)
@@ -402,9 +402,9 @@ namespace cubo
                 }
             }
 
-            foreach (CTile temp in Tiles)
+            foreach (CTile cell in Tiles)
             {
-                temp.SetEmpty();
+                cell.SetEmpty();
             }
             // Starts with cell 124 selected, so the grid must hold at least 125 cells.
             SelectTile(124);
@@ -416,9 +416,9 @@ namespace cubo
         /// </summary>
         public void NewLevel()
         {
-            foreach (CTile temp in Tiles)
+            foreach (CTile cell in Tiles)
             {
-                temp.SetEmpty();
+                cell.SetEmpty();
             }
             GameManager.instance.OpenLevel = null;
         }
@@ -434,22 +434,22 @@ namespace cubo
             }
 
             GameManager.instance.TestingLevel.leveldata.Clear();
-            List<TileAttr> temporal = new List<TileAttr>();
-            foreach (CTile temp in Tiles)
+            List<TileAttr> leveldata = new List<TileAttr>();
+            foreach (CTile cell in Tiles)
             {
-                if (temp.Atributtes[1] != "")
+                if (cell.Atributtes[1] != "")
                 {
-                    TileAttr data_temp = new TileAttr();
-                    data_temp._pos = temp.Atributtes[0];
-                    data_temp._name = temp.Atributtes[1];
-                    data_temp._direction = temp.Atributtes[2];
-                    data_temp._color = temp.Atributtes[3];
-                    data_temp._target = temp.Atributtes[4];
-                    temporal.Add(data_temp);
+                    TileAttr tileAttr = new TileAttr();
+                    tileAttr._pos = cell.Atributtes[0];
+                    tileAttr._name = cell.Atributtes[1];
+                    tileAttr._direction = cell.Atributtes[2];
+                    tileAttr._color = cell.Atributtes[3];
+                    tileAttr._target = cell.Atributtes[4];
+                    leveldata.Add(tileAttr);
                 }
             }
 
-            GameManager.instance.TestingLevel.leveldata = new List<TileAttr>(temporal);
+            GameManager.instance.TestingLevel.leveldata = new List<TileAttr>(leveldata);
             GameManager.instance.InitTestMode();
         }
         
@@ -464,24 +464,24 @@ namespace cubo
         
         public void LoadCreatedLevel(int Level)
         {
-            foreach (CTile temp in Tiles)
+            foreach (CTile cell in Tiles)
             {
-                temp.SetEmpty();
+                cell.SetEmpty();
             }
             // Cells are filled through the normal selection path, so the mode must not be
             // waitingforTarget while loading; otherwise SelectTile would set a target instead of
             // moving the selection. Each _pos must name an existing grid cell.
-            foreach (TileAttr temp_datalevel in GameManager.instance.StandardLevels[Level-1].leveldata)
+            foreach (TileAttr tileAttr in GameManager.instance.StandardLevels[Level-1].leveldata)
             {                
-                GameObject temp_tile = GameObject.Find(temp_datalevel._pos);
-                SelectTile(Tiles.IndexOf(temp_tile.GetComponent<CTile>()));
-                GameObject temp_applyTile = ApplyTile(temp_datalevel._name);                
+                GameObject cellObject = GameObject.Find(tileAttr._pos);
+                SelectTile(Tiles.IndexOf(cellObject.GetComponent<CTile>()));
+                GameObject tile = ApplyTile(tileAttr._name);                
                 // "O" means never rotated, and ApplyTile already stores it, so only rotated tiles
                 // need their sprites turned. The angles match RotateTile.
-                if (temp_datalevel._direction != "O")
+                if (tileAttr._direction != "O")
                 {
                     float angle = 0f;
-                    switch (temp_datalevel._direction)
+                    switch (tileAttr._direction)
                     {
                         case "E":
                             angle = 0;
@@ -496,35 +496,35 @@ namespace cubo
                             angle = 90;
                             break;
                     }
-                    temp_applyTile.transform.eulerAngles = new Vector3(90, 0, 0);
-                    if (temp_applyTile.transform.Find("active"))
+                    tile.transform.eulerAngles = new Vector3(90, 0, 0);
+                    if (tile.transform.Find("active"))
                     {
-                        temp_applyTile.transform.Find("active").eulerAngles = new Vector3(90, 0, angle);
+                        tile.transform.Find("active").eulerAngles = new Vector3(90, 0, angle);
                     }
-                    if (temp_applyTile.transform.Find("inactive"))
+                    if (tile.transform.Find("inactive"))
                     {
-                        temp_applyTile.transform.Find("inactive").eulerAngles = new Vector3(90, 0, angle);
+                        tile.transform.Find("inactive").eulerAngles = new Vector3(90, 0, angle);
                     }
-                    selected.Atributtes[2] = temp_datalevel._direction;
+                    selected.Atributtes[2] = tileAttr._direction;
                 }
                 int colorIndex = 0;
                 // An unparsable colour is drawn with Colors[0], but the stored string is kept as
                 // it was.
-                int.TryParse(temp_datalevel._color, out colorIndex);
-                selected.Atributtes[3] = temp_datalevel._color;
-                temp_applyTile.SendMessage("ApplyColor", GameManager.instance.levelScript.Colors[colorIndex]);
+                int.TryParse(tileAttr._color, out colorIndex);
+                selected.Atributtes[3] = tileAttr._color;
+                tile.SendMessage("ApplyColor", GameManager.instance.levelScript.Colors[colorIndex]);
                 // Tutorial tiles store a plain integer id as their target. Every other tile stores
                 // "x,y".
-                if (temp_datalevel._target != "")
+                if (tileAttr._target != "")
                 {
-                    if (temp_applyTile.GetComponent<tileUIconfig>().IsTutorial)
+                    if (tile.GetComponent<tileUIconfig>().IsTutorial)
                     {
-                        int targetID = int.Parse(temp_datalevel._target);
+                        int targetID = int.Parse(tileAttr._target);
                         setAttributeValue(4, targetID);                    
                     }
                     else
                     {
-                        string[] punto = temp_datalevel._target.Split(',');
+                        string[] punto = tileAttr._target.Split(',');
                         int x = int.Parse(punto[0]);
                         int y = int.Parse(punto[1]);
                         Vector2 p = new Vector2(x, y);
@@ -543,19 +543,19 @@ namespace cubo
 
         public void LoadCreatedLevel(Level _level)
         {
-            foreach (CTile temp in Tiles)
+            foreach (CTile cell in Tiles)
             {
-                temp.SetEmpty();
+                cell.SetEmpty();
             }
-            foreach (TileAttr temp_datalevel in _level.leveldata)
+            foreach (TileAttr tileAttr in _level.leveldata)
             {                
-                GameObject temp_tile = GameObject.Find(temp_datalevel._pos);
-                SelectTile(Tiles.IndexOf(temp_tile.GetComponent<CTile>()));
-                GameObject temp_applyTile = ApplyTile(temp_datalevel._name);                
-                if (temp_datalevel._direction != "O")
+                GameObject cellObject = GameObject.Find(tileAttr._pos);
+                SelectTile(Tiles.IndexOf(cellObject.GetComponent<CTile>()));
+                GameObject tile = ApplyTile(tileAttr._name);                
+                if (tileAttr._direction != "O")
                 {
                     float angle = 0f;
-                    switch (temp_datalevel._direction)
+                    switch (tileAttr._direction)
                     {
                         case "E":
                             angle = 0;
@@ -570,31 +570,31 @@ namespace cubo
                             angle = 90;
                             break;
                     }
-                    temp_applyTile.transform.eulerAngles = new Vector3(90, 0, 0);
-                    if (temp_applyTile.transform.Find("active"))
+                    tile.transform.eulerAngles = new Vector3(90, 0, 0);
+                    if (tile.transform.Find("active"))
                     {
-                        temp_applyTile.transform.Find("active").eulerAngles = new Vector3(90, 0, angle);
+                        tile.transform.Find("active").eulerAngles = new Vector3(90, 0, angle);
                     }
-                    if (temp_applyTile.transform.Find("inactive"))
+                    if (tile.transform.Find("inactive"))
                     {
-                        temp_applyTile.transform.Find("inactive").eulerAngles = new Vector3(90, 0, angle);
+                        tile.transform.Find("inactive").eulerAngles = new Vector3(90, 0, angle);
                     }
-                    selected.Atributtes[2] = temp_datalevel._direction;
+                    selected.Atributtes[2] = tileAttr._direction;
                 }
                 int colorIndex = 0;
-                int.TryParse(temp_datalevel._color, out colorIndex);
-                selected.Atributtes[3] = temp_datalevel._color;
-                temp_applyTile.SendMessage("ApplyColor", GameManager.instance.levelScript.Colors[colorIndex]);
-                if (temp_datalevel._target != "")
+                int.TryParse(tileAttr._color, out colorIndex);
+                selected.Atributtes[3] = tileAttr._color;
+                tile.SendMessage("ApplyColor", GameManager.instance.levelScript.Colors[colorIndex]);
+                if (tileAttr._target != "")
                 {
-                    if (temp_applyTile.GetComponent<tileUIconfig>().IsTutorial)
+                    if (tile.GetComponent<tileUIconfig>().IsTutorial)
                     {
-                        int targetID = int.Parse(temp_datalevel._target);
+                        int targetID = int.Parse(tileAttr._target);
                         setAttributeValue(4, targetID);                    
                     }
                     else
                     {
-                        string[] punto = temp_datalevel._target.Split(',');
+                        string[] punto = tileAttr._target.Split(',');
                         int x = int.Parse(punto[0]);
                         int y = int.Parse(punto[1]);
                         Vector2 p = new Vector2(x, y);
@@ -616,21 +616,21 @@ namespace cubo
 
             // Overwrites the open level's cells in place, then saves the whole list.
             int _level = GameManager.instance.OpenLevel.Value - 1;
-            List<TileAttr> temporal = new List<TileAttr>();
-            foreach (CTile temp in Tiles)
+            List<TileAttr> leveldata = new List<TileAttr>();
+            foreach (CTile cell in Tiles)
             {
-                if (temp.Atributtes[1] != "")
+                if (cell.Atributtes[1] != "")
                 {
-                    TileAttr data_temp = new TileAttr();
-                    data_temp._pos = temp.Atributtes[0];
-                    data_temp._name = temp.Atributtes[1];
-                    data_temp._direction = temp.Atributtes[2];
-                    data_temp._color = temp.Atributtes[3];
-                    data_temp._target = temp.Atributtes[4];
-                    temporal.Add(data_temp);
+                    TileAttr tileAttr = new TileAttr();
+                    tileAttr._pos = cell.Atributtes[0];
+                    tileAttr._name = cell.Atributtes[1];
+                    tileAttr._direction = cell.Atributtes[2];
+                    tileAttr._color = cell.Atributtes[3];
+                    tileAttr._target = cell.Atributtes[4];
+                    leveldata.Add(tileAttr);
                 }
             }
-            GameManager.instance.StandardLevels[_level].leveldata = new List<TileAttr>(temporal);
+            GameManager.instance.StandardLevels[_level].leveldata = new List<TileAttr>(leveldata);
             
             // Every save path rewrites leveldata.dat from scratch, since File.Create truncates it,
             // using the whole in-memory list. The file therefore ends up matching StandardLevels.
@@ -645,22 +645,22 @@ namespace cubo
         
         public void SaveNewLevel()
         {
-            List<TileAttr> temporal = new List<TileAttr>();
-            foreach (CTile temp in Tiles)
+            List<TileAttr> leveldata = new List<TileAttr>();
+            foreach (CTile cell in Tiles)
             {
-                if (temp.Atributtes[1] != "")
+                if (cell.Atributtes[1] != "")
                 {
-                    TileAttr data_temp = new TileAttr();
-                    data_temp._pos = temp.Atributtes[0];
-                    data_temp._name = temp.Atributtes[1];
-                    data_temp._direction = temp.Atributtes[2];
-                    data_temp._color = temp.Atributtes[3];
-                    data_temp._target = temp.Atributtes[4];
-                    temporal.Add(data_temp);
+                    TileAttr tileAttr = new TileAttr();
+                    tileAttr._pos = cell.Atributtes[0];
+                    tileAttr._name = cell.Atributtes[1];
+                    tileAttr._direction = cell.Atributtes[2];
+                    tileAttr._color = cell.Atributtes[3];
+                    tileAttr._target = cell.Atributtes[4];
+                    leveldata.Add(tileAttr);
                 }
             }
-            Level te_level = new Level();
-            te_level.leveldata = new List<TileAttr>(temporal);
+            Level level = new Level();
+            level.leveldata = new List<TileAttr>(leveldata);
             
             BinaryFormatter bf = new BinaryFormatter();
             FileStream file = File.Create(Application.persistentDataPath + "/leveldata.dat");            
@@ -673,7 +673,7 @@ namespace cubo
                 // index 3 and becomes level 4. With no open level it is appended.
                 levelIndex = GameManager.instance.OpenLevel.Value;
             }
-            GameManager.instance.StandardLevels.Insert(levelIndex, te_level);
+            GameManager.instance.StandardLevels.Insert(levelIndex, level);
             data.Levels = new List<Level>(GameManager.instance.StandardLevels);            
             bf.Serialize(file, data);
             file.Close();
@@ -687,11 +687,11 @@ namespace cubo
             // camera sector at it. With no startplayer, the selection stays on the last loaded
             // cell.
             yield return new WaitForSeconds(0.03f);
-            startplayer temporal = FindObjectOfType<startplayer>();
-            if (temporal != null)
+            startplayer start = FindObjectOfType<startplayer>();
+            if (start != null)
             {
-                SelectTile(Tiles.IndexOf(temporal.transform.parent.GetComponent<CTile>()));
-                FindObjectOfType<CameraFollow>().SetCurrentSector(temporal.transform);
+                SelectTile(Tiles.IndexOf(start.transform.parent.GetComponent<CTile>()));
+                FindObjectOfType<CameraFollow>().SetCurrentSector(start.transform);
             }
         }
 
@@ -708,8 +708,8 @@ namespace cubo
             GameManager.instance.StandardLevels.RemoveAt (GameManager.instance.OpenLevel.Value - 1);
 			GameManager.instance.StandardLevels.Insert (GameManager.instance.OpenLevel.Value - 1 + pos, level);
 			LoadCreatedLevel (GameManager.instance.OpenLevel.Value + pos);
-			Animator temp_anim = GameObject.Find ("Canvas_Screen").transform.Find ("DefaultScreen").GetComponent<Animator> ();
-			FindObjectOfType<ScreenManager> ().OpenPanel (temp_anim);
+			Animator anim = GameObject.Find ("Canvas_Screen").transform.Find ("DefaultScreen").GetComponent<Animator> ();
+			FindObjectOfType<ScreenManager> ().OpenPanel (anim);
             
             BinaryFormatter bf = new BinaryFormatter();
             FileStream file = File.Create(Application.persistentDataPath + "/leveldata.dat");            
@@ -730,8 +730,8 @@ namespace cubo
             // index 1 is opened; with level = 0 the new first level is opened.
             GameManager.instance.StandardLevels.RemoveAt(level);
             LoadCreatedLevel(level > 0 ? level : 1);
-            Animator temp_anim = GameObject.Find("Canvas_Screen").transform.Find("DefaultScreen").GetComponent<Animator>();
-            FindObjectOfType<ScreenManager>().OpenPanel(temp_anim);
+            Animator anim = GameObject.Find("Canvas_Screen").transform.Find("DefaultScreen").GetComponent<Animator>();
+            FindObjectOfType<ScreenManager>().OpenPanel(anim);
             
             BinaryFormatter bf = new BinaryFormatter();
             FileStream file = File.Create(Application.persistentDataPath + "/leveldata.dat");            
@@ -894,26 +894,26 @@ namespace cubo
                 {
                     if (Input.GetKeyDown(KeyCode.UpArrow))
                     {
-                        int temp = int.Parse(selected.Atributtes[3]);
-                        temp++;
+                        int colorIndex = int.Parse(selected.Atributtes[3]);
+                        colorIndex++;
                         // The colour index wraps within 0..6 (6 → 0 going up, 0 → 6 going down),
                         // so Colors needs at least seven entries.
-                        if (temp > 6)
+                        if (colorIndex > 6)
                         {
-                            temp = 0;
+                            colorIndex = 0;
                         }
-                        SetTileColor(temp);
+                        SetTileColor(colorIndex);
                     }
                     
                     if (Input.GetKeyDown(KeyCode.DownArrow))
                     {
-                        int temp = int.Parse(selected.Atributtes[3]);
-                        temp--;
-                        if (temp < 0)
+                        int colorIndex = int.Parse(selected.Atributtes[3]);
+                        colorIndex--;
+                        if (colorIndex < 0)
                         {
-                            temp = 6;
+                            colorIndex = 6;
                         }
-                        SetTileColor(temp);
+                        SetTileColor(colorIndex);
                     }
                 }
                 
@@ -922,27 +922,27 @@ namespace cubo
                     
                     // The tile type cycles with wrap. A name not in the list (IndexOf returns -1)
                     // goes to the last type on Left and to the first on Right.
-                    int temp = GameManager.instance.StandardTilesTypes.IndexOf(selected.Atributtes[1]);
-                    if (temp > 0)
+                    int typeIndex = GameManager.instance.StandardTilesTypes.IndexOf(selected.Atributtes[1]);
+                    if (typeIndex > 0)
                     {
-                        temp--;
+                        typeIndex--;
                     }                
                     else
-                        temp = GameManager.instance.StandardTilesTypes.Count - 1;
+                        typeIndex = GameManager.instance.StandardTilesTypes.Count - 1;
                     // ReplaceTile resets the cell's direction, colour and target.
-                    ReplaceTile(GameManager.instance.StandardTilesTypes[temp]);
+                    ReplaceTile(GameManager.instance.StandardTilesTypes[typeIndex]);
 
                 }
                 
                 if (Input.GetKeyDown(KeyCode.RightArrow))
                 {
-                    int temp = GameManager.instance.StandardTilesTypes.IndexOf(selected.Atributtes[1]);
-                    temp++;
-                    if (temp == GameManager.instance.StandardTilesTypes.Count)
+                    int typeIndex = GameManager.instance.StandardTilesTypes.IndexOf(selected.Atributtes[1]);
+                    typeIndex++;
+                    if (typeIndex == GameManager.instance.StandardTilesTypes.Count)
                     {
-                        temp = 0;
+                        typeIndex = 0;
                     }
-                    ReplaceTile(GameManager.instance.StandardTilesTypes[temp]);
+                    ReplaceTile(GameManager.instance.StandardTilesTypes[typeIndex]);
 
                 }
                 
