@@ -50,13 +50,13 @@ public class buttonvent : MonoBehaviour
         {
             Active();
             var allVent = FindObjectsOfType<ventilador>();
-            foreach (ventilador b in allVent)
+            foreach (ventilador vent in allVent)
             {
                 // Fans are picked by matching Unity tag, so the fans and this switch must share
                 // it.
-                if (b.gameObject.CompareTag(this.gameObject.tag))
+                if (vent.gameObject.CompareTag(this.gameObject.tag))
                 {
-                    b.Active();
+                    vent.Active();
                 }
             }
         }

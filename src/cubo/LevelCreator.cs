@@ -212,12 +212,12 @@ namespace cubo
             // tileUIconfig. It is turned 90° about x to lie on the XZ grid and offset 0.14 along z
             // from the cell.
             string path = "Tiles/" + name + "/tile";
-            Vector3 size = selected.transform.position;
-            GameObject tile = Instantiate(Resources.Load(path), size, Quaternion.identity) as GameObject;            
+            Vector3 position = selected.transform.position;
+            GameObject tile = Instantiate(Resources.Load(path), position, Quaternion.identity) as GameObject;            
             tile.transform.eulerAngles = new Vector3(90, 0, 0);
             tile.transform.SetParent(selected.transform);
-            size.z += 0.14f;
-            tile.transform.position = size;
+            position.z += 0.14f;
+            tile.transform.position = position;
 
             // Placing always resets direction to "O", colour to "0" and target to empty.
             selected.Atributtes[1] = name;
@@ -239,16 +239,16 @@ namespace cubo
             selected.SetEmpty();
             selected.GetComponent<SpriteRenderer>().sprite = selected.SpriteOn;
             string path = "Tiles/" + name + "/tile";
-            Vector3 size = selected.transform.position;
-            GameObject tile = Instantiate(Resources.Load(path), size, Quaternion.identity) as GameObject;
+            Vector3 position = selected.transform.position;
+            GameObject tile = Instantiate(Resources.Load(path), position, Quaternion.identity) as GameObject;
             tile.transform.eulerAngles = new Vector3(90, 0, 0);
             tile.transform.SetParent(selected.transform);
-            size.z += 0.14f;
-            tile.transform.position = size;            
-            int index = 0;
+            position.z += 0.14f;
+            tile.transform.position = position;            
+            int colorIndex = 0;
             selected.Atributtes[1] = name;
             selected.Atributtes[2] = "O";
-            selected.Atributtes[3] = index.ToString();
+            selected.Atributtes[3] = colorIndex.ToString();
             selected.Atributtes[4] = "";
             selected.isMulticolor = tile.GetComponent<tileUIconfig>().IsMultiColor;
             selected.AllowRotate = tile.GetComponent<tileUIconfig>().AllowRotation;
@@ -258,9 +258,9 @@ namespace cubo
             {
                 // Atributtes[3] was just set to "0", so single-colour tiles always get Colors[0]
                 // here.
-                int.TryParse(selected.Atributtes[3], out index);
-                Color color = GameManager.instance.levelScript.Colors[index];
-                selected.Atributtes[3] = index.ToString();
+                int.TryParse(selected.Atributtes[3], out colorIndex);
+                Color color = GameManager.instance.levelScript.Colors[colorIndex];
+                selected.Atributtes[3] = colorIndex.ToString();
                 tile.SendMessage("ApplyColor", color);            
             }
             
